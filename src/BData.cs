@@ -1,0 +1,5 @@
+// data can be passed trhough FSM
+public class BData
+{
+    int data;
+}
