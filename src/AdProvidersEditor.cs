@@ -16,7 +16,7 @@ public class AdProvidersEditor : MonoBehaviour {
 		Singleton<AdManagementSystem>.GetInstance().InterstitialRewardCallback += OfferRewardsForInterstitial;
 	}
 	
-	public static void SetRewardForVideo(VideoRewardType? type)
+	public static void SetRewardForVideo(VideoRewardType? type = null)
 	{
 		if(type == null){
 			NoRewards = true;

@@ -978,6 +978,7 @@ public class GameManager : Singleton<GameManager> {
 		} else if (pvi.ItemId.ToLower() == "snowtimeALLCHARSNOADS".ToLower()) {
 			UnlockAllCharacters();
 			SaveCharacters();
+			DisableAds();
 
 		} else if(pvi.ItemId.ToLower() == "snowtimeNOADS".ToLower())
 		{

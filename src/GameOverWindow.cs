@@ -418,7 +418,7 @@ public class GameOverWindow : WindowBase
     {
         if(rewardType == VideoRewardType.Coins)
             GiftLeTween2.OnExit();
-        if (rewardType == VideoRewardType.Lifes)
+        if (rewardType == VideoRewardType.Life)
             GiftLeTween.OnExit();
 
         AdProvidersEditor.SetRewardForVideo(rewardType);

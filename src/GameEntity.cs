@@ -1,0 +1,6 @@
+/// <summary>
+/// The concrete entity EntityManager registers and delivers messages to.
+/// </summary>
+public class GameEntity : BaseEntity
+{
+}

@@ -1,0 +1,10 @@
+using System;
+
+public interface IInterstitialAdProvider
+{
+	Action CallbackInterstitial { get; set; }
+	void InitInterstitial();
+	void CacheInterstitial();
+	bool HasInterstitial();
+	bool ShowInterstitial();
+}
