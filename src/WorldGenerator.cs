@@ -191,6 +191,8 @@ public class WorldGenerator : MonoBehaviour
 		Invoke("ResumeLavaMovement", 2f);
 	}
 
+	void ResumeLavaMovement() { mC_Lava.ResumeMovement(); }
+
 	// To show explanation on how to play in first minute/room
 	List<DoorCreationStruct> TutorialRoom()
 	{

@@ -1,0 +1,10 @@
+// Stands in for NGUI's TweenPosition (tweens transform.localPosition).
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void Apply(float factor) { transform.localPosition = Vector3.Lerp(from, to, factor); }
+}
