@@ -50,7 +50,7 @@ public static class Commands
 		foreach (MonoBehaviour target in OnScreen())
 		{
 			MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance);
-			if (info == null || info.DeclaringType.Assembly != typeof(GameManager).Assembly || info.GetParameters().Length > 1)
+			if (info == null || info.DeclaringType != target.GetType() || info.GetParameters().Length > 1)
 				continue;
 			object[] args = new object[info.GetParameters().Length];
 			if (args.Length == 1)
@@ -130,6 +130,13 @@ public static class Commands
 			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
 				text.AppendLine("  " + go.name + " shows " + sprite.spriteName);
 		}
+		PickCharacter_Window pick = Singleton<WindowManager>.GetInstance().AllCharactersWindow;
+		if (pick.gameObject.activeInHierarchy && pick.mL_Chars.Count > 0)
+		{
+			// The entry nearest the strip's centre, as the picker snaps to it.
+			int index = Mathf.Clamp(Mathf.RoundToInt(-pick.ScrollParentObj.localPosition.x / 150f), 0, pick.mL_Chars.Count - 1);
+			text.AppendLine("character strip: " + pick.mA_AllCharactersSprites[index].name + (pick.mL_Chars[index].mB_IsEnabled ? "" : " (locked)"));
+		}
 		IngameManager ingame = Singleton<IngameManager>.GetInstance();
 		text.AppendLine("run: " + (ingame.mB_isPlaying ? "playing" : "not playing") + ", score " + ingame.mI_Score + ", coins " + ingame.mI_Coins
 			+ ", best " + ingame.mI_HighScore + ", player " + ingame.playerController.myAnimator.CurrentState);
@@ -140,6 +147,9 @@ public static class Commands
 			for (int i = 0; i < 4; i++)
 				doors.Add((DIRECTION)i + " " + (room.mA_Doors[i].gameObject.activeSelf ? room.mA_Doors[i].CurrentState : "wall"));
 			text.AppendLine("room " + room.name + ": " + string.Join(", ", doors));
+			ObstacleHandler obstacle = ingame.worldGenerator.mC_ActiveHandler;
+			if (obstacle != null && obstacle.gameObject.activeInHierarchy)
+				text.AppendLine("obstacle " + obstacle.mS_EntityKey + ", " + obstacle.transform.position.magnitude.ToString("0.0", CultureInfo.InvariantCulture) + " from the player");
 			Vector3 lava = ingame.worldGenerator.mC_Lava.transform.position;
 			text.AppendLine("lava " + (ingame.worldGenerator.mC_Lava.mB_Moving ? "moving" : "still") + ", " + lava.magnitude.ToString("0.0", CultureInfo.InvariantCulture) + " from the player");
 		}

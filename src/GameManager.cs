@@ -155,8 +155,8 @@ public class GameManager : Singleton<GameManager> {
 		if (level == 1) {
 			SwapAudio.GetInstance().Initialize();
 
-			SwapAudio.GetInstance().SetMusicVolume (88f);
-			SwapAudio.GetInstance().SetFXVolume (80f);
+			SwapAudio.GetInstance().SetMusicVolume (mB_Music ? 88f : 0f);
+			SwapAudio.GetInstance().SetFXVolume (mB_Sounds ? 80f : 0f);
 			
 			SwapAudio.GetInstance().Play("Menu",true);
 

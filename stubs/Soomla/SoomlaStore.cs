@@ -77,6 +77,7 @@ namespace Soomla.Store
                 Debug.LogError("SoomlaStore: unknown product " + productId);
                 return;
             }
+            Debug.Log("SoomlaStore: buying " + productId + (TestPaid ? "" : ": not paid, cancelled"));
             StoreEvents.PurchaseStarted(item);
             if (TestPaid) StoreEvents.Purchased(item, payload);
             else StoreEvents.PurchaseCancelled(item);
@@ -85,6 +86,7 @@ namespace Soomla.Store
         // Nothing was ever bought, so nothing is restored.
         public static void RestoreTransactions()
         {
+            Debug.Log("SoomlaStore: restoring purchases: none found");
             StoreEvents.RestoreStarted();
             StoreEvents.RestoreFinished(true);
         }

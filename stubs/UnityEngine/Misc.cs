@@ -87,7 +87,7 @@ public static class PlayerPrefs
     public static void Save()
     {
         var d = Data;
-        File.WriteAllText(path, JsonSerializer.Serialize(d));
+        File.WriteAllText(path, JsonSerializer.Serialize(d, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
     }
 }
 
