@@ -991,7 +991,7 @@ public class WorldGenerator : MonoBehaviour
 			}
 
 			float fixedRoomVelocity = 1.05f;
-			if (mB_IsLargeRoom)
+			if (currentRoom.mB_isLarge)
 			{
 				// In a corridor the freeze power-up stops the lava at 0. Any other power-up keeps
 				// the 1.05 base.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,17 @@ using Xunit;
 public static class Play
 {
 	public static string PrefsFile;
+	static Dictionary<FieldInfo, object> firstStatics;
+
+	/// <summary>
+	/// What the game logged since the last launch.
+	/// </summary>
+	public static readonly List<string> Log = new List<string>();
+
+	static Play()
+	{
+		Application.logMessageReceived += (text, trace, type) => Log.Add(text);
+	}
 
 	/// <summary>
 	/// A first launch with its own, empty PlayerPrefs file.
@@ -33,16 +45,23 @@ public static class Play
 	{
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);
 		Host.Clear();
-		foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+		Log.Clear();
+		// Invoking a type initializer again does nothing in .NET, so the first values are kept.
+		if (firstStatics == null)
 		{
-			if (type.ContainsGenericParameters || type.Name.Contains("<"))
-				continue;
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!field.IsLiteral && !field.IsInitOnly)
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-			if (type.TypeInitializer != null)
-				type.TypeInitializer.Invoke(null, null);
+			firstStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters || type.Name.Contains("<"))
+					continue;
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsLiteral && !field.IsInitOnly)
+						firstStatics[field] = field.GetValue(null);
+			}
 		}
+		foreach (KeyValuePair<FieldInfo, object> first in firstStatics)
+			first.Key.SetValue(null, first.Value);
 		Scene.Start();
 	}
 
@@ -89,6 +108,53 @@ public static class Play
 	public static void TakeRealDoor()
 	{
 		Do("wait 1", "swipe " + Way(Run.worldGenerator.currentRoom.doorDirection), "wait 0.6");
+	}
+
+	/// <summary>
+	/// Waits for the current room's doors to open, then swipes into a trap door.
+	/// </summary>
+	public static void TakeTrapDoor()
+	{
+		RoomInfo room = Run.worldGenerator.currentRoom;
+		for (int side = 0; side < 4; side++)
+			if (room.mA_Doors[side].gameObject.activeSelf && room.IsDoorTrap((DIRECTION)side))
+			{
+				Do("wait 1", "swipe " + Way((DIRECTION)side));
+				return;
+			}
+	}
+
+	/// <summary>
+	/// From the main menu: a run through one room, a trap, and the game-over window with its
+	/// tweens played to the end.
+	/// </summary>
+	public static void PlayToGameOver()
+	{
+		StartRun();
+		TakeRealDoor();
+		TakeTrapDoor();
+		Do("wait 7");
+	}
+
+	/// <summary>
+	/// The same from the game-over window's Replay.
+	/// </summary>
+	public static void ReplayToGameOver()
+	{
+		Do("tap Replay", "wait 0.5");
+		TakeRealDoor();
+		TakeTrapDoor();
+		Do("wait 7");
+	}
+
+	/// <summary>
+	/// Writes a PlayerPrefs value into the file, as an earlier version of the game left it.
+	/// </summary>
+	public static void WriteSave(string key, string value)
+	{
+		Dictionary<string, string> prefs = File.Exists(PrefsFile) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(PrefsFile)) : new Dictionary<string, string>();
+		prefs[key] = value;
+		File.WriteAllText(PrefsFile, JsonSerializer.Serialize(prefs));
 	}
 
 	/// <summary>
