@@ -105,7 +105,9 @@ public class GameOverTests
 		Play.Do("tap OpenCharacterPick", "wait 1");
 		Assert.Contains("windows: PICK_CHARACTER", Play.Show());
 
-		Play.Do("drag -150", "wait 0.5", "tap PickPlayer", "wait 0.5");
+		Play.Do("drag -140", "wait 0.5");
+		Assert.Equal(-150f, Singleton<WindowManager>.GetInstance().AllCharactersWindow.ScrollParentObj.localPosition.x, 3);
+		Play.Do("tap PickPlayer", "wait 0.5");
 		Assert.Contains("run: playing, score 0", Play.Show());
 		Assert.Equal("Elf", Play.Run.playerController.myRenderer.sprite.name);
 	}

@@ -66,6 +66,19 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void J4_ACorridorObstacleSweepsAcrossAndKillsThePlayerBeforeTheLava()
+	{
+		StartSeededRun(2);
+		for (int score = 1; score <= 12; score++)
+			Play.TakeRealDoor();
+		Assert.True(World.currentRoom.mB_isLarge);
+		Assert.Contains("obstacle ", Play.Show());
+		Play.Do("wait 2.5");
+		Assert.Contains("player Death", Play.Show());
+		Assert.True(World.mC_Lava.transform.position.magnitude > 0.5f);
+	}
+
+	[Fact]
 	public void J6_CoinBarMapsCoinsOntoTheBarAndOnlyTheFirstRewardIsBig()
 	{
 		Play.Launch();

@@ -14,6 +14,7 @@ public class RunTests
 		Play.StartRun();
 		Assert.Contains("windows: TUTORIAL", Play.Show());
 		Assert.Contains("HintLabel: Swipe up", Play.Show());
+		Assert.Contains("room InitialRoom: NORTH WorkshopDoor, EAST wall, SOUTH wall, WEST wall", Play.Show());
 
 		List<DIRECTION> realDoors = new List<DIRECTION>();
 		for (int room = 0; room < 4; room++)
