@@ -9,25 +9,11 @@ public class TutorialManager : WindowBase
     public static int TutorialStep = 0;
     public static bool doingTutorial = false;
 
-    public UILabel HintLabel;
-
-    // The real door of the room the player is in at each step.
-    static readonly string[] Hints = { "Swipe up", "Swipe right", "Swipe down", "Swipe left" };
-    static TutorialManager instance;
-
     public override void OnEnter()
     {
         base.OnEnter();
-        instance = this;
         TutorialStep = 0;
         doingTutorial = true;
-        ShowHint();
-    }
-
-    void ShowHint()
-    {
-        if (HintLabel != null && TutorialStep < Hints.Length)
-            HintLabel.text = Hints[TutorialStep];
     }
 
     public static void NextStep()
@@ -39,10 +25,6 @@ public class TutorialManager : WindowBase
             GameManager.ShowTutorial = false;
             Singleton<GameManager>.GetInstance().SavePlayerInfo();
             Singleton<WindowManager>.GetInstance().HideWindow(WINDOWSTYPES.TUTORIAL);
-            return;
         }
-
-        if (instance != null)
-            instance.ShowHint();
     }
 }

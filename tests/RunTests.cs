@@ -13,7 +13,6 @@ public class RunTests
 		Play.Launch();
 		Play.StartRun();
 		Assert.Contains("windows: TUTORIAL", Play.Show());
-		Assert.Contains("HintLabel: Swipe up", Play.Show());
 		Assert.Contains("room InitialRoom: NORTH WorkshopDoor, EAST wall, SOUTH wall, WEST wall", Play.Show());
 
 		List<DIRECTION> realDoors = new List<DIRECTION>();
