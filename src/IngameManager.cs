@@ -17,7 +17,7 @@ public class IngameManager : Singleton<IngameManager>
 	// True while the rooms slide after a door was taken.
 	public bool mB_ChangingRoom;
 
-	public bool mB_DoingPowerUp, mB_DoingFreezePowerUp, mB_DoingSandPowerUp, mB_DoingShieldPowerUp;
+	public bool mB_DoingPowerUp, mB_DoingFreezePowerUp, mB_DoingShieldPowerUp;
 
 	public DIRECTION previousDirection;
 
@@ -103,7 +103,6 @@ public class IngameManager : Singleton<IngameManager>
 	{
 		mB_DoingPowerUp = false;
 		mB_DoingFreezePowerUp = false;
-		mB_DoingSandPowerUp = false;
 		mB_DoingShieldPowerUp = false;
 		worldGenerator.mC_Lava.mF_SpeedMultiplier = 1f;
 	}
@@ -144,7 +143,6 @@ public class IngameManager : Singleton<IngameManager>
 	public void ActivateSandClock()
 	{
 		mB_DoingPowerUp = true;
-		mB_DoingSandPowerUp = true;
 		worldGenerator.mC_Lava.mF_SpeedMultiplier = 0.5f;
 	}
 
@@ -245,6 +243,8 @@ public class IngameManager : Singleton<IngameManager>
 		worldGenerator.mC_Lava.StopMovement();
 		playerController.Die();
 		Singleton<UI_Manager>.GetInstance().SetState(false);
+		// The tutorial window closes with the run; a replay shows it again from step 0.
+		Singleton<WindowManager>.GetInstance().HideWindow(WINDOWSTYPES.TUTORIAL);
 		Invoke("ShowGameOver", 1f);
 	}
 

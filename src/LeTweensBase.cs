@@ -31,17 +31,22 @@ public class LeTweensBase : MonoBehaviour
     public void OnExit()
     {
         if (mT_Scale != null)
+        {
+            LeanTween.cancel(gameObject);
             mT_Scale.PlayReverse();
+        }
         else
             mT_Position.PlayReverse();
     }
 
     /// <summary>
-    /// Plays the scale tween again; hooked on its own onFinished it keeps pulsing.
+    /// Hooked on the scale tween's onFinished: once it has scaled in, the element pulses gently
+    /// about its entered size.
     /// </summary>
     public void LeTween()
     {
-        PlayFromStart(mT_Scale);
+        if (!mT_Scale.playedReverse)
+            LeanTween.scale(gameObject, mT_Scale.to * 1.1f, 0.5f).setLoopPingPong();
     }
 
     // Direction first: ResetToBeginning goes to the end the tween last played towards.

@@ -32,6 +32,7 @@ public class MainMenuWindow : WindowBase
             if (i == 0)
             {
                 PlayButton.CanTween = false;
+                LeanTween.cancel(button.gameObject);
                 button.transform.localScale = Vector3.zero;
             }
             else

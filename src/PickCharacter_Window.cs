@@ -126,6 +126,7 @@ public class PickCharacter_Window : WindowBase
                 curPlInfo.GetComponentInChildren<SpriteRenderer>().color = Color.gray;
             }
         }
+        CanPick = mL_Chars[mI_CharIndex].mB_IsEnabled;
     }
     
     public void UpdateScroll(Vector3 delta)
@@ -191,6 +192,9 @@ public class PickCharacter_Window : WindowBase
         set
         {
             canPick = value;
+            // The button looks like play for an unlocked character and like buy for a locked one.
+            PickButton.spriteName = value ? "play_button" : "buy_button";
+            PickButtonButton.normalSprite = PickButton.spriteName;
         }
     }
 

@@ -7,7 +7,6 @@ public class PlayerController : MonoBehaviour
 {
 	public SpriteRenderer myRenderer;
 	public Animator myAnimator;
-	public bool mB_IsAlive = true;
 	// Shorter drags, in screen pixels, are taps and not swipes.
 	public float mF_SwipeThreshold = 50f;
 
@@ -16,14 +15,12 @@ public class PlayerController : MonoBehaviour
 
 	public void RevivePlayer()
 	{
-		mB_IsAlive = true;
 		transform.position = Vector3.zero;
 		myAnimator.Play("Idle");
 	}
 
 	public void Die()
 	{
-		mB_IsAlive = false;
 		myAnimator.Play("Death");
 	}
 

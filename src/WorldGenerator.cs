@@ -182,8 +182,12 @@ public class WorldGenerator : MonoBehaviour
 		GenerateNextRoom(DIRECTION.NORTH);
 	}
 
+	// Whether the lava was moving when the freeze began: only then does it move again.
+	bool mB_LavaWasMoving;
+
 	public void FreezeLava()
 	{
+		mB_LavaWasMoving = mC_Lava.mB_Moving;
 		mC_Lava.StopMovement();
 
 		// Invoke calls the method by name, so renaming ResumeLavaMovement silently stops the lava
@@ -191,7 +195,13 @@ public class WorldGenerator : MonoBehaviour
 		Invoke("ResumeLavaMovement", 2f);
 	}
 
-	void ResumeLavaMovement() { mC_Lava.ResumeMovement(); }
+	void ResumeLavaMovement()
+	{
+		if (mB_LavaWasMoving)
+		{
+			mC_Lava.ResumeMovement();
+		}
+	}
 
 	// To show explanation on how to play in first minute/room
 	List<DoorCreationStruct> TutorialRoom()

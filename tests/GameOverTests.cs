@@ -98,14 +98,17 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J7_PickerDragSnapsToTheNextCharacterAndPlaysWithIt()
+	public void J7_PickerDragSnapsToACharacterShowsBuyOrPlayAndPlaysWithIt()
 	{
 		Play.Launch();
 		Play.PlayToGameOver();
 		Play.Do("tap OpenCharacterPick", "wait 1");
 		Assert.Contains("windows: PICK_CHARACTER", Play.Show());
 
-		Play.Do("drag -140", "wait 0.5");
+		Play.Do("drag -300", "wait 0.5");
+		Assert.Contains("PickButton shows buy_button", Play.Show());
+		Play.Do("drag 160", "wait 0.5");
+		Assert.Contains("PickButton shows play_button", Play.Show());
 		Assert.Equal(-150f, Singleton<WindowManager>.GetInstance().AllCharactersWindow.ScrollParentObj.localPosition.x, 3);
 		Play.Do("tap PickPlayer", "wait 0.5");
 		Assert.Contains("run: playing, score 0", Play.Show());

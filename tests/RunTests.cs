@@ -38,7 +38,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J4_LavaKillsAPlayerWhoWaits()
+	public void J4_LavaKillsAPlayerWhoWaitsAndAFreezeInTheFirstRoomOfAReplayKeepsItStill()
 	{
 		Play.Launch();
 		Play.StartRun();
@@ -51,6 +51,12 @@ public class RunTests
 		Assert.Contains("player Death", Play.Show());
 		Play.Do("wait 1");
 		Assert.Contains("windows: GAME_OVER", Play.Show());
+		Assert.DoesNotContain("TUTORIAL", Play.Show());
+
+		Play.Do("wait 6", "tap Replay", "wait 1.5");
+		Assert.Contains("windows: TUTORIAL", Play.Show());
+		Play.Do("tap UseFreeze", "wait 3");
+		Assert.Contains("lava still", Play.Show());
 	}
 
 	[Fact]
