@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -14,71 +13,73 @@ public static class Commands
 	// The pointer works in screen pixels; swipes and drags start at the screen's centre.
 	static Vector3 Centre { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); } }
 
+	const string Usage = "wait SECONDS, tap METHOD [ARG], swipe up|down|left|right, drag DX, show, quit";
+
 	public static string Run(string line)
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
 			return string.Empty;
+		float number = 0f;
+		bool hasNumber = words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 		switch (words[0])
 		{
 		case "wait":
-			Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+			if (!hasNumber)
+				return "usage: " + Usage;
+			Host.Run(number);
 			return string.Empty;
 		case "tap":
-			return Tap(words[1], words.Length > 2 ? words[2] : null);
+			return words.Length > 1 ? Tap(words[1], words.Length > 2 ? words[2] : null) : "usage: " + Usage;
 		case "swipe":
-			return Swipe(words[1]);
+			return Swipe(words.Length > 1 ? words[1] : null);
 		case "drag":
-			return Drag(float.Parse(words[1], CultureInfo.InvariantCulture));
+			return hasNumber ? Drag(number) : "usage: " + Usage;
 		case "show":
 			return Show();
 		case "quit":
 			Host.Quit();
 			return string.Empty;
 		}
-		return "unknown command: " + words[0] + " (wait SECONDS, tap METHOD [ARG], swipe up|down|left|right, drag DX, show, quit)";
+		return "unknown command: " + words[0] + " (" + Usage + ")";
 	}
 
 	/// <summary>
-	/// A button: the public method of that name on an open window or on the HUD.
+	/// Presses the button on screen whose onClick calls that method (with that argument), as NGUI's
+	/// UICamera does: OnPress(true), the click, then OnPress(false).
 	/// </summary>
 	static string Tap(string method, string arg)
 	{
-		Collider collider;
-		if (Scene.ButtonColliders.TryGetValue(method, out collider) && !(collider.enabled && collider.gameObject.activeInHierarchy))
-			return method + " is not active now";
-		foreach (MonoBehaviour target in OnScreen())
+		foreach (GameObject go in Host.Objects)
 		{
-			MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance);
-			if (info == null || info.DeclaringType != target.GetType() || info.GetParameters().Length > 1)
+			UIButton button = go.GetComponent<UIButton>();
+			if (button == null || !CanHit(go) || !button.onClick.Exists(click => click.methodName == method && string.Equals(Argument(click), arg, StringComparison.OrdinalIgnoreCase)))
 				continue;
-			object[] args = new object[info.GetParameters().Length];
-			if (args.Length == 1)
-			{
-				Type type = info.GetParameters()[0].ParameterType;
-				args[0] = type.IsEnum ? Enum.Parse(type, arg, true) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
-			}
-			try
-			{
-				info.Invoke(target, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException);
-			}
+			UICamera.Notify(go, "OnPress", true);
+			UICamera.Notify(go, "OnClick", null);
+			UICamera.Notify(go, "OnPress", false);
 			return string.Empty;
 		}
-		return "no button " + method + " on screen";
+		return "no button " + method + (arg == null ? "" : " " + arg) + " on screen";
 	}
 
-	static IEnumerable<MonoBehaviour> OnScreen()
+	static string Argument(EventDelegate click)
 	{
-		foreach (WindowBase window in Singleton<WindowManager>.GetInstance().Windows)
-			if (window.gameObject.activeInHierarchy)
-				yield return window;
-		UI_Manager hud = Singleton<UI_Manager>.GetInstance();
-		if (hud.HUD.activeInHierarchy)
-			yield return hud;
+		return click.parameters.Length > 0 ? click.parameters[0].value.ToString() : null;
+	}
+
+	/// <summary>
+	/// Only an active object, not scaled to nothing, with its collider on can be hit.
+	/// </summary>
+	static bool CanHit(GameObject go)
+	{
+		Collider collider = go.GetComponent<Collider>();
+		if (!go.activeInHierarchy || collider == null || !collider.enabled)
+			return false;
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.localScale.x == 0f || t.localScale.y == 0f)
+				return false;
+		return true;
 	}
 
 	static string Swipe(string way)
@@ -86,7 +87,7 @@ public static class Commands
 		Vector3[] ways = { Vector3.up, Vector3.down, Vector3.left, Vector3.right };
 		int index = Array.IndexOf(new[] { "up", "down", "left", "right" }, way);
 		if (index < 0)
-			return "swipe up|down|left|right";
+			return "usage: " + Usage;
 		Host.Press(Centre);
 		Host.Frame();
 		Host.Move(Centre + ways[index] * 200f);
@@ -119,7 +120,7 @@ public static class Commands
 	public static string Show()
 	{
 		StringBuilder text = new StringBuilder();
-		List<string> open = OnScreen().OfType<WindowBase>().Select(w => w.myWindowType.ToString()).ToList();
+		List<string> open = Singleton<WindowManager>.GetInstance().Windows.Where(w => w.gameObject.activeInHierarchy).Select(w => w.myWindowType.ToString()).ToList();
 		text.AppendLine("windows: " + (open.Count > 0 ? string.Join(", ", open) : "none"));
 		foreach (GameObject go in Host.Objects.Where(g => g.activeInHierarchy))
 		{
@@ -133,8 +134,7 @@ public static class Commands
 		PickCharacter_Window pick = Singleton<WindowManager>.GetInstance().AllCharactersWindow;
 		if (pick.gameObject.activeInHierarchy && pick.mL_Chars.Count > 0)
 		{
-			// The entry nearest the strip's centre, as the picker snaps to it.
-			int index = Mathf.Clamp(Mathf.RoundToInt(-pick.ScrollParentObj.localPosition.x / 150f), 0, pick.mL_Chars.Count - 1);
+			int index = pick.mI_CharIndex;
 			text.AppendLine("character strip: " + pick.mA_AllCharactersSprites[index].name + (pick.mL_Chars[index].mB_IsEnabled ? "" : " (locked)"));
 		}
 		IngameManager ingame = Singleton<IngameManager>.GetInstance();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -11,8 +10,6 @@ public static class Scene
 {
 	public static GameManager Game;
 	public static WorldGenerator World;
-	// Buttons whose collider the scripts switch on and off: a tap reaches them only while it is on.
-	public static Dictionary<string, Collider> ButtonColliders = new Dictionary<string, Collider>();
 
 	static Transform prefabs;
 
@@ -31,7 +28,6 @@ public static class Scene
 	{
 		Screen.width = 640;
 		Screen.height = 1136;
-		ButtonColliders.Clear();
 		prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
 
@@ -89,6 +85,7 @@ public static class Scene
 		hud.FreezeLabel = Add<UILabel>("FreezeLabel", hud.HUD.transform);
 		hud.SandLabel = Add<UILabel>("SandLabel", hud.HUD.transform);
 		hud.ShieldLabel = Add<UILabel>("ShieldLabel", hud.HUD.transform);
+		Buttons(hud, hud.HUD.transform, "UseFreeze", "UseSandClock", "UseShield");
 	}
 
 	static void BuildWorld(Sprite defaultCharacter)
@@ -204,6 +201,9 @@ public static class Scene
 			Slide("OptionsButton", main.transform, new Vector3(-5f, -2f, 0f), new Vector3(-1f, -2f, 0f)),
 			Slide("ShopButton", main.transform, new Vector3(5f, -2f, 0f), new Vector3(1f, -2f, 0f))
 		};
+		string[] menuButtons = { "PlayGame", "OpenOptions", "OpenCharSelection" };
+		for (int i = 0; i < menuButtons.Length; i++)
+			Button(main.ButtonsLeTween[i].gameObject, main, menuButtons[i]);
 		main.PlayButton = main.ButtonsLeTween[0].gameObject.AddComponent<SwapButton>();
 		main.PlayButton.myTweener = main.PlayButton.gameObject.AddComponent<TweenScale>();
 		main.PlayButton.myTweener.duration = 0.1f;
@@ -214,11 +214,17 @@ public static class Scene
 
 		OptionsWindow options = Add<OptionsWindow>("OptionsWindow", ui);
 		options.myWindowType = WINDOWSTYPES.OPTIONS;
+		options.MusicButton = Add<UISprite>("MusicButton", options.transform);
+		options.Music = Button(options.MusicButton.gameObject, options, "TurnMusic");
+		options.SoundsButton = Add<UISprite>("SoundsButton", options.transform);
+		options.Sound = Button(options.SoundsButton.gameObject, options, "TurnSounds");
 		Fill(options);
+		Button(options.BackButtonTween.gameObject, options, "StartHiding");
 
 		ShopWindow shop = Add<ShopWindow>("ShopWindow", ui);
 		shop.myWindowType = WINDOWSTYPES.SHOP;
 		Fill(shop);
+		Buttons(shop, shop.transform, "BuyPowerUpPack", "RemoveAds", "BuyAllChars", "WomboCombo", "RestorePurchases", "Close");
 
 		PickCharacter_Window pick = Add<PickCharacter_Window>("PickCharacter_Window", ui);
 		pick.myWindowType = WINDOWSTYPES.PICK_CHARACTER;
@@ -230,7 +236,10 @@ public static class Scene
 		entry.myAnimator = Add<Animator>("Character", entry.transform);
 		pick.ScrollBaseObj = entry.gameObject;
 		pick.myInput = Add<ScrollCharactersINPUT>("ScrollInput", pick.transform);
+		pick.PickButton = Add<UISprite>("PickButton", pick.transform);
+		pick.PickButtonButton = Button(pick.PickButton.gameObject, pick, "PickPlayer");
 		Fill(pick);
+		Buttons(pick, pick.transform, "UnlockAll", "Close");
 		pick.PickButton.spriteName = "play_button";
 		windows.AllCharactersWindow = pick;
 
@@ -248,23 +257,30 @@ public static class Scene
 		over.mT_CharArea = Add<TweenScale>("CharArea", over.transform);
 		over.mT_CharArea.from = Vector3.one * 1.2f;
 		over.mT_CharArea.duration = 0.2f;
+		over.mC_GiftCollider = over.mT_GiftScale.gameObject.AddComponent<BoxCollider>();
+		over.lifeReward = VideoRewardType.Life;
 		Fill(over);
+		Button(over.mT_GiftScale.gameObject, over, "TakePromo");
+		Button(Child("LifeButton", over.mT_GiftScale.transform).gameObject, over, "PlayVideo", "lifeReward");
+		Button(over.mT_GiftScale2.gameObject, over, "PlayVideo", "coinReward");
+		Button(over.NewCharCollider.gameObject, over, "UnlockNewChar");
+		string[] overButtons = { "Replay", "OpenCharacterPick", "OpenStore" };
+		for (int i = 0; i < overButtons.Length; i++)
+			Button(over.mT_ButtonsTween[i].gameObject, over, overButtons[i]);
 		over.mT_CoinsFill.transform.localPosition = Vector3.left;
 		over.MaxPosition.localPosition = Vector3.right;
 		over.mUI_UnlockButton.spriteName = "progress_bar_button_empty";
-		over.giftType = PROMOTION_TYPE.GIFT;
 		// The tween callbacks the scene wires.
 		over.ScoreLeTween.mT_Scale.AddOnFinished(new EventDelegate(over, "ScoreBounce"));
 		over.CoinsScaleTween.mT_Scale.AddOnFinished(new EventDelegate(over, "EndCoinsScale"));
 		over.mT_CoinsFill.AddOnFinished(new EventDelegate(over, "EndCoinsFill"));
 		over.mT_GiftScale2.AddOnFinished(new EventDelegate(over, "EndGiftTweens"));
 		over.mT_ButtonsTween[2].mT_Position.AddOnFinished(new EventDelegate(over, "EndAllTweens"));
-		ButtonColliders["UnlockNewChar"] = over.NewCharCollider;
-		ButtonColliders["TakePromo"] = over.mC_GiftCollider;
 
 		UnlockedCharWindow unlocked = Add<UnlockedCharWindow>("UnlockedCharWindow", ui);
 		unlocked.myWindowType = WINDOWSTYPES.UNLOCKED;
 		Fill(unlocked);
+		Buttons(unlocked, unlocked.transform, "ReplayGame");
 
 		TutorialManager tutorial = Add<TutorialManager>("TutorialWindow", ui);
 		tutorial.myWindowType = WINDOWSTYPES.TUTORIAL;
@@ -323,6 +339,31 @@ public static class Scene
 		Transform child = new GameObject(name).transform;
 		child.parent = parent;
 		return child;
+	}
+
+	/// <summary>
+	/// Makes go a button, as NGUI's are: a collider (unless it has one) and a UIButton whose onClick
+	/// calls the target's method, with the value of the target's field as its argument when given.
+	/// </summary>
+	static UIButton Button(GameObject go, MonoBehaviour target, string method, string field = null)
+	{
+		if (go.GetComponent<Collider>() == null)
+			go.AddComponent<BoxCollider>();
+		UIButton button = go.AddComponent<UIButton>();
+		EventDelegate click = new EventDelegate(target, method);
+		if (field != null)
+			click.parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter(target, field) };
+		button.onClick.Add(click);
+		return button;
+	}
+
+	/// <summary>
+	/// A button under parent for each method, named after it.
+	/// </summary>
+	static void Buttons(MonoBehaviour target, Transform parent, params string[] methods)
+	{
+		foreach (string method in methods)
+			Button(Child(method, parent).gameObject, target, method);
 	}
 
 	/// <summary>

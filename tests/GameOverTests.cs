@@ -77,6 +77,24 @@ public class GameOverTests
 	}
 
 	[Fact]
+	public void TapPressesOnlyAButtonOnScreenAndBadInputPrintsTheUsage()
+	{
+		Play.Launch();
+		Play.PlayToGameOver();
+		MainMenuWindow menu = Singleton<WindowManager>.GetInstance().Windows.OfType<MainMenuWindow>().First();
+		Assert.True(menu.PlayButton.myTweener.playedReverse);
+
+		Play.Do("tap PlayVideo Coins", "wait 2");
+		string screen = Play.Show();
+		Assert.Contains("coins 250", screen);
+		Assert.Equal("no button Continue on screen", Play.Do("tap Continue"));
+		Assert.Equal("no button PlayGame on screen", Play.Do("tap PlayGame"));
+		Assert.Equal("no button PlayVideo Coins on screen", Play.Do("tap PlayVideo Coins"));
+		Assert.Equal(screen, Play.Show());
+		Assert.StartsWith("usage: wait SECONDS", Play.Do("wait abc"));
+	}
+
+	[Fact]
 	public void J6_AnInterstitialEverySecondGameAndAVideoEveryThird()
 	{
 		Play.Launch();

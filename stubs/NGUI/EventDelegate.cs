@@ -6,8 +6,24 @@ using UnityEngine;
 
 public class EventDelegate
 {
+    // An argument read from a field of an object when the delegate runs.
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+        public string field;
+
+        public Parameter(UnityEngine.Object obj, string field)
+        {
+            this.obj = obj;
+            this.field = field;
+        }
+
+        public object value { get { return obj.GetType().GetField(this.field).GetValue(obj); } }
+    }
+
     public MonoBehaviour target;
     public string methodName;
+    public Parameter[] parameters = new Parameter[0];
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -23,7 +39,8 @@ public class EventDelegate
         methodName = null;
     }
 
-    // Calls the method (any access level, base types too); its parameters get their defaults.
+    // Calls the method (any access level, base types too) with the values of its parameters; those
+    // not given get their defaults.
     public void Execute()
     {
         if (!isValid) return;
@@ -38,7 +55,7 @@ public class EventDelegate
                 for (int i = 0; i < ps.Length; i++)
                 {
                     Type pt = ps[i].ParameterType;
-                    args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : (pt.IsValueType ? Activator.CreateInstance(pt) : null);
+                    args[i] = i < parameters.Length ? parameters[i].value : ps[i].HasDefaultValue ? ps[i].DefaultValue : (pt.IsValueType ? Activator.CreateInstance(pt) : null);
                 }
                 try { m.Invoke(target, args); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
