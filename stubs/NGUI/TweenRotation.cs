@@ -1,10 +1,5 @@
-// Stands in for NGUI's TweenRotation (tweens transform.localEulerAngles).
-using UnityEngine;
-
+// Stands in for NGUI's TweenRotation (the game's scripts only declare it and never play it: it tweens nothing).
 public class TweenRotation : UITweener
 {
-    public Vector3 from;
-    public Vector3 to;
-
-    protected override void Apply(float factor) { transform.localEulerAngles = Vector3.Lerp(from, to, factor); }
+    protected override void Apply(float factor) { }
 }

@@ -7,7 +7,6 @@ namespace Soomla.Store
 {
     public interface IStoreAssets
     {
-        int GetVersion();
         PurchasableVirtualItem[] GetGoods();
     }
 

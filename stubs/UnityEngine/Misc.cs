@@ -82,8 +82,6 @@ public static class PlayerPrefs
     public static string GetString(string key) => GetString(key, "");
     public static string GetString(string key, string defaultValue) => Data.TryGetValue(key, out var v) ? v : defaultValue;
     public static void SetString(string key, string value) { Data[key] = value; Save(); }
-    public static bool HasKey(string key) => Data.ContainsKey(key);
-    public static void DeleteAll() { Data.Clear(); Save(); }
     public static void Save()
     {
         var d = Data;
@@ -99,6 +97,3 @@ public class HideInInspector : Attribute { }
 
 [AttributeUsage(AttributeTargets.Field)]
 public class SerializeField : Attribute { }
-
-[AttributeUsage(AttributeTargets.Field)]
-public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }

@@ -20,7 +20,6 @@ public class Object
     public override string ToString() => name + " (" + GetType().FullName + ")";
     internal Object Copy() => (Object)MemberwiseClone();
 
-    public static Object Instantiate(Object original) => Host.Clone(original);
     public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original); }
     public static void Destroy(Object obj) => Host.Destroy(obj);
     public static void DontDestroyOnLoad(Object target) { }
@@ -59,9 +58,7 @@ public sealed class GameObject : Object
     public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
     public Component AddComponent(Type componentType) => Host.Attach(this, componentType, true);
     public T GetComponent<T>() { foreach (var c in comps) if (c is T t && !c.destroyed) return t; return default(T); }
-    public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
     public T GetComponentInChildren<T>() { var l = new List<T>(); Collect(l, false, true); return l.Count > 0 ? l[0] : default(T); }
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive, false); return l.ToArray(); }
 
     // Self always, then depth-first through the children (inactive ones only when asked).
     bool Collect<T>(List<T> list, bool inactive, bool first)
@@ -82,9 +79,7 @@ public class Component : Object
     public Transform transform => go.transform;
     public override string name { get => go.name; set => go.name = value; }
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
     public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 }
 
 public class Behaviour : Component
@@ -118,7 +113,6 @@ public class MonoBehaviour : Behaviour
         if (!Host.CanStart(this)) return null;
         return Host.StartCo(this, Host.Call(this, m) as IEnumerator, methodName);
     }
-    public void StopCoroutine(string methodName) => Host.StopCos(this, methodName);
     public void StopAllCoroutines() => Host.StopCos(this, null);
     public static void print(object message) => Debug.Log(message);
 }

@@ -28,7 +28,6 @@ public class Camera : Behaviour
         Vector3 p = transform.position;
         return new Vector3((w.x - p.x) / (2f * m_OrthographicSize * Aspect) + 0.5f, (w.y - p.y) / (2f * m_OrthographicSize) + 0.5f, w.z - p.z);
     }
-    public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
 }
 
 public class Texture : Object
@@ -55,7 +54,6 @@ public class Sprite : Object
     Texture2D tex;
     Vector2 pivot;
     Sprite() { }
-    public Rect rect => r;
     public Texture2D texture => tex;
     public Bounds bounds => new Bounds(new Vector3((0.5f - pivot.x) * r.width / 100f, (0.5f - pivot.y) * r.height / 100f, 0f), new Vector3(r.width / 100f, r.height / 100f, 0f));
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { tex = texture, r = rect, pivot = pivot }; }
