@@ -51,6 +51,8 @@ public class IngameManager : Singleton<IngameManager>
 		Singleton<SwapAudio>.GetInstance().Play("Gameplay", true);
 		Singleton<UI_Manager>.GetInstance().SetState(true);
 
+		// The tutorial starts from step 0 in each run; a continue keeps the step the run had reached.
+		TutorialManager.TutorialStep = 0;
 		worldGenerator.Initialize();
 		mB_isPlaying = true;
 		// The initial room's north door opens at once.
@@ -118,6 +120,10 @@ public class IngameManager : Singleton<IngameManager>
 		Singleton<SwapAudio>.GetInstance().Stop("Menu");
 		Singleton<SwapAudio>.GetInstance().Play("Gameplay", true);
 		Singleton<UI_Manager>.GetInstance().SetState(true);
+		if (TutorialManager.doingTutorial)
+		{
+			Singleton<WindowManager>.GetInstance().ShowWindow(WINDOWSTYPES.TUTORIAL);
+		}
 		worldGenerator.StartRoomBehaviour();
 		worldGenerator.StartDoorOpening();
 	}
@@ -243,7 +249,8 @@ public class IngameManager : Singleton<IngameManager>
 		worldGenerator.mC_Lava.StopMovement();
 		playerController.Die();
 		Singleton<UI_Manager>.GetInstance().SetState(false);
-		// The tutorial window closes with the run; a replay shows it again from step 0.
+		// The tutorial window closes with the run; a replay shows it again from step 0, a continue at
+		// the step the run had reached.
 		Singleton<WindowManager>.GetInstance().HideWindow(WINDOWSTYPES.TUTORIAL);
 		Invoke("ShowGameOver", 1f);
 	}

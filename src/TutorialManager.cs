@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// First-run tutorial: four rooms with fixed doors (north, east, south, west), then normal play.
-/// IngameManager calls NextStep for each real door taken.
+/// IngameManager starts each run at step 0 and calls NextStep for each real door taken.
 /// </summary>
 public class TutorialManager : WindowBase
 {
@@ -12,7 +12,6 @@ public class TutorialManager : WindowBase
     public override void OnEnter()
     {
         base.OnEnter();
-        TutorialStep = 0;
         doingTutorial = true;
     }
 

@@ -41,7 +41,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J6_VideoForALifeContinuesInTheSameRoom()
+	public void J6_VideoForALifeContinuesInTheSameRoomAndTheTutorialStep()
 	{
 		Play.Launch();
 		Play.PlayToGameOver();
@@ -53,6 +53,8 @@ public class GameOverTests
 		Assert.Contains("player Idle", screen);
 		Assert.Contains("room " + room + ":", screen);
 		Assert.Contains("music: Gameplay", screen);
+		Assert.Contains("windows: TUTORIAL", screen);
+		Assert.Equal(DIRECTION.EAST, Play.Run.worldGenerator.currentRoom.doorDirection);
 		Play.TakeRealDoor();
 		Assert.Contains("run: playing, score 2", Play.Show());
 	}
