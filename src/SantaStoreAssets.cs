@@ -7,11 +7,6 @@ namespace SantaAssets
 	/// </summary>
 	public class SantaStoreAssets : IStoreAssets
 	{
-		public int GetVersion()
-		{
-			return 1;
-		}
-
 		public PurchasableVirtualItem[] GetGoods()
 		{
 			return new PurchasableVirtualItem[] {
