@@ -127,8 +127,8 @@ public class FSM
     // method to release the FSM
     public void Release()
     {
-        // actualState and FSMactive are left as they are, so CustomUpdate keeps executing the
-        // current state.
+        // The machine stops, so CustomUpdate no longer executes the current state.
+        FSMactive = false;
         dicStates.Clear();
     }
 }

@@ -227,6 +227,10 @@ public class LibraryTests
 		Assert.Equal(2, owner.fsm.ACTUAL_STATE);
 		Assert.Equal(1, owner.fsm.LAST_STATE);
 		Assert.Equal(new[] { "exit 1", "enter 2", "run 2" }, log.GetRange(log.Count - 3, 3));
+
+		owner.fsm.Release();
+		Host.Frame();
+		Assert.Equal(1f / 30f, walk.executed, 3);
 	}
 
 	[Fact]
