@@ -241,8 +241,10 @@ public class GameManager : Singleton<GameManager> {
 			mD_Characters.Add(nameToCheck,unlocked);
 			if(!unlocked)
 			{
-				mL_CharsAvaibleIndexes.Add(checkICount);
-				mD_AvaibleCharacters.Add(currWindow.mA_AllCharactersSprites[checkICount].name,currWindow.mA_AllCharactersSprites[checkICount]);
+				// The saved order may differ from the sprites', so the entry's own sprite is looked up by name.
+				int charIndex = Array.FindIndex(currWindow.mA_AllCharactersSprites, x => x.name == nameToCheck);
+				mL_CharsAvaibleIndexes.Add(charIndex);
+				mD_AvaibleCharacters.Add(nameToCheck,currWindow.mA_AllCharactersSprites[charIndex]);
 			}
 
 			checkICount++;
