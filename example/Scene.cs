@@ -57,8 +57,6 @@ public static class Scene
 		Game.Android_AppIdAD = "adcolony-app";
 		Game.AndoridZoneIds = new string[] { "adcolony-zone-1", "adcolony-zone-2" };
 		Game.FlurryAPI_androidID = "flurry-android";
-		Game.mB_Music = true;
-		Game.mB_Sounds = true;
 		Game.LoadingSplashScreen = new GameObject("LoadingSplashScreen");
 		Game.SplashScreen = Add<SpriteRenderer>("SplashScreen", Game.LoadingSplashScreen.transform);
 		Game.SplashScreen.sprite = Blank("splash", 640, 1136);

@@ -315,6 +315,8 @@ public class GameManager : Singleton<GameManager> {
 
 			mI_HighScore = 0;
 			mI_Money = 0;
+			mB_Music = true;
+			mB_Sounds = true;
 			return;
 		}
 	Dictionary<string, object> Playerinfo;
