@@ -104,7 +104,7 @@ public class PickCharacter_Window : WindowBase
         TWEEN_BG.PlayForward();
 
         // Unlock state is re-read shortly after entering so purchases made since Initialize are
-        // shown; this pass has no index-0 exception.
+        // shown; index 0 stays unlocked, as in Initialize.
         Invoke("TurnAllCharacters", 0.02f);
     }
 
@@ -112,7 +112,7 @@ public class PickCharacter_Window : WindowBase
     {
         foreach (PickPlayerInfo curPlInfo in mL_Chars)
         {
-            bool b_IsUnlocked = Singleton<GameManager>.GetInstance().GetUnlockedChar(curPlInfo.myAnimator.gameObject.GetComponent<SpriteRenderer>().sprite.name);
+            bool b_IsUnlocked = Singleton<GameManager>.GetInstance().GetUnlockedChar(curPlInfo.myAnimator.gameObject.GetComponent<SpriteRenderer>().sprite.name) || curPlInfo.mI_PlayerIndex == 0;
             curPlInfo.mB_IsEnabled = b_IsUnlocked;
             curPlInfo.myAnimator.enabled = curPlInfo.mB_IsEnabled;
             if (curPlInfo.mB_IsEnabled)

@@ -121,9 +121,13 @@ public class GameOverTests
 	public void J7_PickerDragSnapsToACharacterShowsBuyOrPlayAndPlaysWithIt()
 	{
 		Play.Launch();
+		// The default first character is shown unlocked even where the save says otherwise.
+		Play.WriteSave("Characters", "{\"Santa\":\"False\",\"Elf\":\"True\"}");
+		Play.Relaunch();
 		Play.PlayToGameOver();
 		Play.Do("tap OpenCharacterPick", "wait 1");
 		Assert.Contains("windows: PICK_CHARACTER", Play.Show());
+		Assert.Contains("PickButton shows play_button", Play.Show());
 
 		Play.Do("drag -300", "wait 0.5");
 		Assert.Contains("PickButton shows buy_button", Play.Show());
