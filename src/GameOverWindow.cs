@@ -397,6 +397,7 @@ public class GameOverWindow : WindowBase
             Singleton<GameManager>.GetInstance().SendToRate();
             UpdateMoney(150);
             mT_GiftScale.PlayReverse();
+            mC_GiftCollider.enabled = false;
         }
         else if (giftType == PROMOTION_TYPE.WATCH)
         {

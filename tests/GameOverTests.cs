@@ -38,6 +38,14 @@ public class GameOverTests
 		Play.Do("tap TakePromo", "wait 2");
 		Assert.Contains("mLabel_CoinsLabel: 60", Play.Show());
 		Assert.Equal("60", Play.Saved("Playerinfo")["Coins"].ToString());
+
+		// The rate promo, as a scene may set it, pays once while its panel shrinks.
+		Play.ReplayToGameOver();
+		Singleton<WindowManager>.GetInstance().Windows.OfType<GameOverWindow>().First().giftType = PROMOTION_TYPE.RATE;
+		Play.Do("tap TakePromo");
+		Assert.Equal("no button TakePromo on screen", Play.Do("tap TakePromo"));
+		Play.Do("wait 2");
+		Assert.Equal("210", Play.Saved("Playerinfo")["Coins"].ToString());
 	}
 
 	[Fact]
