@@ -59,8 +59,8 @@ public class Blur : MonoBehaviour
         {
             s.enabled = true;
         }
-        // Reset so the first frame after activation does not shift previousPos; the delta is only
-        // recomputed from the following frame.
+        // Reset so the first frame after activation starts the trail at the sprite's own place; the
+        // delta is only recomputed from the following frame.
         updated = false;
     }
     public void DeactivateBlur()
@@ -78,6 +78,7 @@ public class Blur : MonoBehaviour
         {
             if (!updated)
             {
+                previousPos = BlurOriginSprite.transform.position;
             }
             else
             {
