@@ -84,7 +84,7 @@ public class WorldGenerator : MonoBehaviour
 				Vector3 mV_3 = new Vector3(1.05f, 0.5f, 0f);
 				mV_position = Camera.main.ViewportToWorldPoint(mV_3);
 
-				mV_3.x = mV_3.x + 0.1f;
+				mV_3.x = mV_3.x + 0.05f;
 				Hidder_Right.transform.position = Camera.main.ViewportToWorldPoint(mV_3);
 			}
 			else if (it == 2)
@@ -104,7 +104,7 @@ public class WorldGenerator : MonoBehaviour
 				Vector3 mV_3 = new Vector3(-0.05f, 0.5f, 0f);
 				mV_position = Camera.main.ViewportToWorldPoint(mV_3);
 
-				mV_3.x = mV_3.x - 0.1f;
+				mV_3.x = mV_3.x - 0.05f;
 				Hidder_Left.transform.position = Camera.main.ViewportToWorldPoint(mV_3);
 			}
 			mC_wallCollider.transform.position = mV_position;
