@@ -40,7 +40,7 @@ public class MainMenuWindow : WindowBase
             i++;
         }
 
-        RemoveAdsTween.transform.position = RemoveAdsTween.from;
+        RemoveAdsTween.transform.localPosition = RemoveAdsTween.from;
     }
 
     EventDelegate del;
