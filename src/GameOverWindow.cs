@@ -480,9 +480,9 @@ public class GameOverWindow : WindowBase
             return;
         }
 
-        // unlockedChars serves as the index of the next key, so keys unlock in array order; the
-        // key must exist in the available-characters dictionary or the lookup throws.
-        string nextChar = CONSTANTS.CHAR_UNLOCK_KEYS[Singleton<GameManager>.GetInstance().unlockedChars];
+        // Keys unlock in array order: the next one is the first still locked, which a single
+        // character bought out of order leaves in the available-characters dictionary.
+        string nextChar = CONSTANTS.CHAR_UNLOCK_KEYS.First(key => charactersToLock.ContainsKey(key));
 
         Sprite charSprite = charactersToLock[nextChar];
         GameManager.lastUnlockedCharacter = charSprite;

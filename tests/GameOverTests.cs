@@ -180,8 +180,9 @@ public class GameOverTests
 	{
 		Play.Launch();
 		Play.WriteSave("Playerinfo", "{\"Coins\":\"300\"}");
-		// A save from another character list: its entries are no longer in the sprites' order.
-		Play.WriteSave("Characters", "{\"Santa\":\"True\",\"Ghost\":\"False\",\"Elf\":\"True\"}");
+		// A save from another character list, with one character bought out of order: its entries
+		// are no longer in the sprites' order.
+		Play.WriteSave("Characters", "{\"Santa\":\"True\",\"Ghost\":\"False\",\"Elf\":\"True\",\"Reindeer\":\"True\"}");
 		Play.Relaunch();
 		Play.PlayToGameOver();
 		Play.Do("tap UnlockNewChar", "wait 1");
