@@ -962,6 +962,7 @@ public class GameManager : Singleton<GameManager> {
 		foreach(string key in keys) { 
 			mD_Characters[key] = true;
 		}
+		unlockedChars = mD_Characters.Count;
 		SaveCharacters();
 	}
 

@@ -56,6 +56,8 @@ public class MenuTests
 	public void J3_PaidPowerPackAndCharactersWithNoAdsTakeEffect()
 	{
 		Play.Launch();
+		Play.WriteSave("Playerinfo", "{\"Coins\":\"300\"}");
+		Play.Relaunch();
 		Play.Do("wait 2", "tap OpenCharSelection", "wait 1");
 		SoomlaStore.TestPaid = true;
 		Play.Do("tap BuyPowerUpPack", "tap WomboCombo");
@@ -63,5 +65,12 @@ public class MenuTests
 		Assert.Equal(new[] { "6", "6", "6" }, new[] { info["Freeze"].GetString(), info["Sand"].GetString(), info["Shield"].GetString() });
 		Assert.Equal("False", info["ShowAds"].GetString());
 		Assert.All(Play.Saved("Characters"), c => Assert.Equal("True", c.Value.GetString()));
+
+		// With every character owned, the coins at game over unlock nothing and are kept.
+		Play.Do("tap Close", "wait 1");
+		Play.PlayToGameOver();
+		Play.Do("tap UnlockNewChar", "wait 1");
+		Assert.Contains("windows: GAME_OVER", Play.Show());
+		Assert.Equal("300", Play.Saved("Playerinfo")["Coins"].ToString());
 	}
 }
