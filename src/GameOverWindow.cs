@@ -480,8 +480,8 @@ public class GameOverWindow : WindowBase
             return;
         }
 
-        // Keys unlock in array order: the next one is the first still locked, which a single
-        // character bought out of order leaves in the available-characters dictionary.
+        // Keys unlock in array order: the next is the first key still in the available-characters
+        // dictionary, even after a single character was bought out of order.
         string nextChar = CONSTANTS.CHAR_UNLOCK_KEYS.First(key => charactersToLock.ContainsKey(key));
 
         Sprite charSprite = charactersToLock[nextChar];
