@@ -9,7 +9,7 @@ using Xunit;
 public class GameOverTests
 {
 	[Fact]
-	public void J6_GameOverShowsScoreBestAndCoinBarAndOpensTheStore()
+	public void GameOverShowsScoreBestAndCoinBarAndOpensTheStore()
 	{
 		Play.Launch();
 		Play.PlayToGameOver();
@@ -27,7 +27,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J6_GiftPaysFiftyFirstThenTenAfterAReplay()
+	public void GiftPaysFiftyFirstThenTenAfterAReplay()
 	{
 		Play.Launch();
 		Play.PlayToGameOver();
@@ -49,7 +49,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J6_VideoForALifeContinuesInTheSameRoomAndTheTutorialStep()
+	public void VideoForALifeContinuesInTheSameRoomAndTheTutorialStep()
 	{
 		Play.Launch();
 		Play.PlayToGameOver();
@@ -68,7 +68,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J6_VideoForCoinsReachesThePriceAndUnlocksACharacter()
+	public void VideoForCoinsReachesThePriceAndUnlocksACharacter()
 	{
 		Play.Launch();
 		Play.PlayToGameOver();
@@ -105,7 +105,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J6_AnInterstitialEverySecondGameAndAVideoEveryThird()
+	public void AnInterstitialEverySecondGameAndAVideoEveryThird()
 	{
 		Play.Launch();
 		int interstitials = 0, videos = 0;
@@ -126,7 +126,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J7_PickerDragSnapsToACharacterShowsBuyOrPlayAndPlaysWithIt()
+	public void PickerDragSnapsToACharacterShowsBuyOrPlayAndPlaysWithIt()
 	{
 		Play.Launch();
 		// The default first character is shown unlocked even where the save says otherwise.
@@ -148,7 +148,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J7_PickerBuysALockedCharacterOnlyWhenPaidAndGoesBack()
+	public void PickerBuysALockedCharacterOnlyWhenPaidAndGoesBack()
 	{
 		Play.Launch();
 		Play.PlayToGameOver();
@@ -176,7 +176,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J8_CoinsSavedAtThePriceUnlockTheNextCharacterByNameAndReplay()
+	public void CoinsSavedAtThePriceUnlockTheNextCharacterByNameAndReplay()
 	{
 		Play.Launch();
 		Play.WriteSave("Playerinfo", "{\"Coins\":\"300\"}");
@@ -196,7 +196,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void J9_AdProvidersByNameAndGameManagersChartboostRewardCallback()
+	public void AdProvidersByNameAndGameManagersChartboostRewardCallback()
 	{
 		Play.Launch();
 		Play.Do("wait 2");

@@ -4,7 +4,7 @@ using Xunit;
 public class LaunchTests
 {
 	[Fact]
-	public void J1_LaunchReachesTheMainMenuWithItsMusic()
+	public void LaunchReachesTheMainMenuWithItsMusic()
 	{
 		Play.Launch();
 		Play.Do("wait 2");

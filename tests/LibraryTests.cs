@@ -77,10 +77,10 @@ public class LibraryTests
 		public void Dispose() { Application.logMessageReceived -= OnLog; }
 	}
 
-	// ---- J12 entity messages ----
+	// ---- entity messages ----
 
 	[Fact]
-	public void J12_ADispatchedMessageReachesItsGroupAfterItsDelay()
+	public void ADispatchedMessageReachesItsGroupAfterItsDelay()
 	{
 		EntityManager manager = Manager();
 		Listener sender = Entity(manager, 1);
@@ -143,10 +143,10 @@ public class LibraryTests
 		Assert.Empty(manager.mL_MSG_QUEUE);
 	}
 
-	// ---- J13 pools ----
+	// ---- pools ----
 
 	[Fact]
-	public void J13_APoolHandsOutAnObjectWhereAskedAndTakesItBack()
+	public void APoolHandsOutAnObjectWhereAskedAndTakesItBack()
 	{
 		EntityManager manager = Manager(("Trap", 1));
 		Prefab_Pool pool = manager.Pools["Trap"];
@@ -206,10 +206,10 @@ public class LibraryTests
 		Assert.Equal(2, pool.GetPoolParent().transform.childCount);
 	}
 
-	// ---- J14 FSM ----
+	// ---- FSM ----
 
 	[Fact]
-	public void J14_AnFsmRunsItsStateFromItsOwnersUpdateAndChangesState()
+	public void AnFsmRunsItsStateFromItsOwnersUpdateAndChangesState()
 	{
 		Host.Clear();
 		List<string> log = new List<string>();
@@ -263,7 +263,7 @@ public class LibraryTests
 		Assert.Equal(0f, a.executed);
 	}
 
-	// ---- J15 Blur ----
+	// ---- Blur ----
 
 	static Blur BlurredSprite(out SpriteRenderer sprite, float step)
 	{
@@ -278,7 +278,7 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void J15_BlurMakesFadingCopiesBehindTheSprite()
+	public void BlurMakesFadingCopiesBehindTheSprite()
 	{
 		Blur blur = BlurredSprite(out SpriteRenderer sprite, 0f);
 
@@ -314,10 +314,10 @@ public class LibraryTests
 		Assert.All(blur.blurPass, copy => Assert.False(copy.enabled));
 	}
 
-	// ---- J16 Rotate ----
+	// ---- Rotate ----
 
 	[Fact]
-	public void J16_RotateSpinsAHundredDegreesASecondAboutY()
+	public void RotateSpinsAHundredDegreesASecondAboutY()
 	{
 		Host.Clear();
 		GameObject spinner = new GameObject("Spinner");
@@ -335,10 +335,10 @@ public class LibraryTests
 		Assert.Equal(30f, spinner.transform.eulerAngles.z);
 	}
 
-	// ---- J17 Coin ----
+	// ---- Coin ----
 
 	[Fact]
-	public void J17_TheFirstCoinOfARunIsTakenOnceForFiveCoinsAndSaved()
+	public void TheFirstCoinOfARunIsTakenOnceForFiveCoinsAndSaved()
 	{
 		Play.Launch();
 		Play.StartRun();
@@ -358,10 +358,10 @@ public class LibraryTests
 		Assert.Equal(50f, coin.transform.position.y);
 	}
 
-	// ---- J18 ReporterGUI ----
+	// ---- ReporterGUI ----
 
 	[Fact]
-	public void J18_ReporterGUIDrawsTheReportersLinesEachOnGUI()
+	public void ReporterGUIDrawsTheReportersLinesEachOnGUI()
 	{
 		Host.Clear();
 		GameObject console = new GameObject("Reporter");

@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void J2_OptionsTurnMusicAndSoundsOffSaveThemAndGoBack()
+	public void OptionsTurnMusicAndSoundsOffSaveThemAndGoBack()
 	{
 		Play.Launch();
 		Play.Do("wait 2", "tap OpenOptions", "wait 1", "tap TurnMusic", "tap TurnSounds");
@@ -28,7 +28,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_ShopProductsReachTheStoreUnpaidChangeNothingAndCloseToTheMenu()
+	public void ShopProductsReachTheStoreUnpaidChangeNothingAndCloseToTheMenu()
 	{
 		Play.Launch();
 		Play.Do("wait 2", "tap OpenCharSelection", "wait 1");
@@ -53,7 +53,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_PaidPowerPackAndCharactersWithNoAdsTakeEffect()
+	public void PaidPowerPackAndCharactersWithNoAdsTakeEffect()
 	{
 		Play.Launch();
 		Play.WriteSave("Playerinfo", "{\"Coins\":\"300\"}");

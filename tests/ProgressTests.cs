@@ -8,7 +8,7 @@ using Xunit;
 public class ProgressTests
 {
 	[Fact]
-	public void J10_ProgressSurvivesARelaunch()
+	public void ProgressSurvivesARelaunch()
 	{
 		Play.Launch();
 		Play.Do("wait 2", "tap OpenCharSelection", "wait 1");
@@ -39,7 +39,7 @@ public class ProgressTests
 	[Theory]
 	[InlineData("HighScore", "Highscore has an incorrect format")]
 	[InlineData("Coins", "Money has an incorrect format")]
-	public void J10_ABadNumberInTheSavedInfoIsLoggedAndTheMenuStillOpens(string key, string logged)
+	public void ABadNumberInTheSavedInfoIsLoggedAndTheMenuStillOpens(string key, string logged)
 	{
 		Play.Launch();
 		Play.WriteSave("Playerinfo", "{\"" + key + "\":\"12x\",\"Sand\":\"3\"}");
@@ -52,7 +52,7 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void J10_AnOldSaveWithPirateResetsTheCharacters()
+	public void AnOldSaveWithPirateResetsTheCharacters()
 	{
 		Play.Launch();
 		Play.WriteSave("Characters", "{\"Santa\":\"True\",\"Pirate\":\"True\",\"Husky\":\"True\"}");
@@ -63,7 +63,7 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void J11_SetNotificationSavesTheNextGiftHalfAnHourAhead()
+	public void SetNotificationSavesTheNextGiftHalfAnHourAhead()
 	{
 		Play.Launch();
 		Play.Do("wait 2");

@@ -5,7 +5,7 @@ using Xunit;
 using Random = UnityEngine.Random;
 
 /// <summary>
-/// The rules the jobs rest on, checked where they could break.
+/// The rules the game rests on, checked where they could break.
 /// </summary>
 public class RuleTests
 {
@@ -19,7 +19,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void J4_EveryRoomHasExactlyOneRealDoorWhereTheRoomSaysItIs()
+	public void EveryRoomHasExactlyOneRealDoorWhereTheRoomSaysItIs()
 	{
 		// Seed 2: rooms of both styles and a corridor within the first 22 rooms.
 		StartSeededRun(2);
@@ -36,7 +36,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void J4_LavaRunsAt85PercentBelowScore20()
+	public void LavaRunsAt85PercentBelowScore20()
 	{
 		// Seed 16: no corridor within the first 22 rooms.
 		StartSeededRun(16);
@@ -49,7 +49,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void J4_CorridorLavaIsSlowerAndAFreezeThereStopsIt()
+	public void CorridorLavaIsSlowerAndAFreezeThereStopsIt()
 	{
 		// Seed 2: rooms 12 to 14 are a corridor.
 		StartSeededRun(2);
@@ -66,7 +66,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void J4_ACorridorObstacleSweepsAcrossAndKillsThePlayerBeforeTheLava()
+	public void ACorridorObstacleSweepsAcrossAndKillsThePlayerBeforeTheLava()
 	{
 		StartSeededRun(2);
 		for (int score = 1; score <= 12; score++)
@@ -79,7 +79,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void J6_CoinBarMapsCoinsOntoTheBarAndOnlyTheFirstRewardIsBig()
+	public void CoinBarMapsCoinsOntoTheBarAndOnlyTheFirstRewardIsBig()
 	{
 		Play.Launch();
 		Play.PlayToGameOver();
@@ -99,7 +99,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void J6_NoAdsAfterBuyingNoAds()
+	public void NoAdsAfterBuyingNoAds()
 	{
 		Play.Launch();
 		Play.Do("wait 2", "tap OpenCharSelection", "wait 1");

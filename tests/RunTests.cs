@@ -8,7 +8,7 @@ public class RunTests
 	static float LavaDistance { get { return Play.Run.worldGenerator.mC_Lava.transform.position.magnitude; } }
 
 	[Fact]
-	public void J4_TutorialRunScoresTakesACoinAndATrapEndsIt()
+	public void TutorialRunScoresTakesACoinAndATrapEndsIt()
 	{
 		Play.Launch();
 		Play.StartRun();
@@ -38,7 +38,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J4_LavaKillsAPlayerWhoWaitsAndAFreezeInTheFirstRoomOfAReplayKeepsItStill()
+	public void LavaKillsAPlayerWhoWaitsAndAFreezeInTheFirstRoomOfAReplayKeepsItStill()
 	{
 		Play.Launch();
 		Play.StartRun();
@@ -60,7 +60,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J5_FreezeSandClockAndShieldFromTheHud()
+	public void FreezeSandClockAndShieldFromTheHud()
 	{
 		Play.Launch();
 		Play.StartRun();
@@ -97,7 +97,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J5_WithNoneLeftTheRunPausesForTheStoreAndGoesOn()
+	public void WithNoneLeftTheRunPausesForTheStoreAndGoesOn()
 	{
 		Play.Launch();
 		Play.StartRun();
