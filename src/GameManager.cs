@@ -977,21 +977,21 @@ public class GameManager : Singleton<GameManager> {
 	
 	public void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra) {
 		Debug.Log ("Market purchase with itemId =" + pvi.ItemId);
-		if (pvi.ItemId.ToLower() == "snowtimeALLCHARS".ToLower())
+		if (pvi.ItemId.ToLower() == CONSTANTS.ALL_CHARS.ToLower())
 		{
 			UnlockAllCharacters();
-		} else if (pvi.ItemId.ToLower() == "snowtimeALLCHARSNOADS".ToLower()) {
+		} else if (pvi.ItemId.ToLower() == CONSTANTS.ALL_CHARS_NO_ADS.ToLower()) {
 			UnlockAllCharacters();
 			SaveCharacters();
 			DisableAds();
 
-		} else if(pvi.ItemId.ToLower() == "snowtimeNOADS".ToLower())
+		} else if(pvi.ItemId.ToLower() == CONSTANTS.NO_ADS.ToLower())
 		{
 			DisableAds();
-		} else if(pvi.ItemId.ToLower() == "snowtimeONECHAR".ToLower())
+		} else if(pvi.ItemId.ToLower() == CONSTANTS.ONE_CHAR.ToLower())
 		{
 			UnlockCharacter(charToUnlock,charToUnlock);
-		} else if(pvi.ItemId.ToLower() == "snowtimePOWPACK".ToLower())
+		} else if(pvi.ItemId.ToLower() == CONSTANTS.POWER_PACK.ToLower())
 		{
 			mI_FreezePowerUps += 5;
 			mI_SandClockPowerUps +=5;
