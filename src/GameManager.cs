@@ -545,8 +545,8 @@ public class GameManager : Singleton<GameManager> {
 		int hour = current.Hour;
 		int min = current.Minute;
 
-		if (current.Minute + 30 >= 60) {
-			min = (current.Minute + 30) % 60;
+		if (current.Minute + CONSTANTS.MINUTES_SURPRISE >= 60) {
+			min = (current.Minute + CONSTANTS.MINUTES_SURPRISE) % 60;
 			if(hour + 1 >= 24){
 				hour = 0;
 				switch(month){
@@ -595,7 +595,7 @@ public class GameManager : Singleton<GameManager> {
 				hour++;
 			}
 		} else {
-			min+=30;
+			min+=CONSTANTS.MINUTES_SURPRISE;
 		}
 		return new DateTime(year,month,day,hour,min,current.Second);
 	}
