@@ -194,7 +194,7 @@ public class AdManagementSystem : Singleton<AdManagementSystem> {
 		for (int i = 0; i < keys.Length; i++)
 		{
 			if( videoProvidersDict[keys[i]].HasVideo())
-				return (VideoProvider)keys[i];
+				return keys[i];
 		}
 
 		return null;
@@ -208,7 +208,7 @@ public class AdManagementSystem : Singleton<AdManagementSystem> {
 		for (int i = 0; i < keys.Length; i++)
 		{
 			if( interstitialProvidersDict[keys[i]].HasInterstitial())
-				return (InterstitialProvider)keys[i];
+				return keys[i];
 		}
 		
 		return null;

@@ -272,7 +272,7 @@ public class GameOverWindow : WindowBase
         // Spreads the count over about 1.35 s. Example: 27 coins gained gives 27 / 1.35 = 20, then
         // 1.35 / 20 = 0.0675 s per step. With no coins gained the division yields infinity, and
         // the first call cancels the repeat because counter already equals currMoney.
-        float coinsInterval = ((float)currMoney - (float)prevMoney) / 1.35f;
+        float coinsInterval = (currMoney - prevMoney) / 1.35f;
         coinsInterval = 1.35f / coinsInterval;
 
         increment = 1;
@@ -521,7 +521,7 @@ public class GameOverWindow : WindowBase
         // Continues from the previous fill target, so repeated rewards animate on from the last
         // end point.
         from = mT_CoinsFill.to;
-        to = Mathf.Clamp01((float)currMoney / (float)GameManager.UNLOCK_MONEY);
+        to = Mathf.Clamp01((float)currMoney / GameManager.UNLOCK_MONEY);
         mT_CoinsFill.gameObject.GetComponent<UISprite>().fillAmount = from;
         mT_CoinsFill.from = from;
         mT_CoinsFill.to = to;

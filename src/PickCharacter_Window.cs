@@ -60,7 +60,7 @@ public class PickCharacter_Window : WindowBase
                 myInput.MaximumCharPostion = pos;
             }
 
-            GameObject curScrObj = GameObject.Instantiate(ScrollBaseObj) as GameObject;
+            GameObject curScrObj = GameObject.Instantiate(ScrollBaseObj);
             curScrObj.transform.parent = ScrollParentObj;
             curScrObj.transform.localPosition = pos;
             curScrObj.transform.localScale = Vector3.one * 35;

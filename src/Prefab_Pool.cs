@@ -68,7 +68,7 @@ public class Prefab_Pool : Pool_Base<GameObject>
 		GameObject clone = base.CreateInstance();
 
 		// The base result is discarded and replaced with a fresh instance of the prefab.
-		clone = (GameObject)GameObject.Instantiate(prefab);
+		clone = GameObject.Instantiate(prefab);
 		// Instances start inactive; OnSpawned activates them.
 		clone.SetActive(false);
 		

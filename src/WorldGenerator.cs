@@ -697,7 +697,7 @@ public class WorldGenerator : MonoBehaviour
 			// every remaining direction gets a door and the loop always ends. Only the order is
 			// random, and the order decides which side holds the real door.
 			int mI_tmpDirection = UnityEngine.Random.Range(0, 4);  // DIRECTION
-			if ((mL_reserveDirections.Contains((DIRECTION)mI_tmpDirection)) || (int)mI_tmpDirection == (int)corridorDirection)
+			if ((mL_reserveDirections.Contains((DIRECTION)mI_tmpDirection)) || mI_tmpDirection == (int)corridorDirection)
 			{
 				continue;
 			}
