@@ -194,7 +194,6 @@ public class GameManager : Singleton<GameManager> {
 			Chars = Json.Serialize(defaultJSON);
 		}
 
-		int checkICount = 0;
 		unlockedChars = 0;
 
 		Dictionary<string,object> deserialized = (Dictionary<string,object>) Json.Deserialize(Chars);
@@ -246,8 +245,6 @@ public class GameManager : Singleton<GameManager> {
 				mL_CharsAvaibleIndexes.Add(charIndex);
 				mD_AvaibleCharacters.Add(nameToCheck,currWindow.mA_AllCharactersSprites[charIndex]);
 			}
-
-			checkICount++;
 
 		}
 
@@ -636,9 +633,7 @@ public class GameManager : Singleton<GameManager> {
 	}
 	
 	public void SendToRate(){
-		string Link = string.Empty;
-		 Link = "https://www.youtube.com/";
-		Application.OpenURL (Link);
+		Application.OpenURL ("https://www.youtube.com/");
 		mB_Rated = true;
 		SavePlayerInfo();
 	}

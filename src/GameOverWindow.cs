@@ -164,7 +164,7 @@ public class GameOverWindow : WindowBase
         to = (float)currMoney / GameManager.UNLOCK_MONEY;
 
         mLabel_CoinsLabel.text = prevMoney.ToString();
-        mT_CoinsFill.gameObject.GetComponent<UISprite>().fillAmount = from; ;
+        mT_CoinsFill.gameObject.GetComponent<UISprite>().fillAmount = from;
         mT_CoinsFill.from = from;
         mT_CoinsFill.to = to;
 

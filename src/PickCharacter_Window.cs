@@ -241,7 +241,6 @@ public class PickCharacter_Window : WindowBase
         // is hidden leaves it to TurnAllCharacters.
         if(playerInfoToUnlock!=null && playerInfoToUnlock.gameObject.activeInHierarchy)
         {
-            bool b_IsUnlocked = Singleton<GameManager>.GetInstance().GetUnlockedChar(characterName);
             playerInfoToUnlock.GetComponentInChildren<SpriteRenderer>().color = Color.white;
             playerInfoToUnlock.mB_IsEnabled = true;
             playerInfoToUnlock.myAnimator.enabled = true;

@@ -434,8 +434,7 @@ public class WorldGenerator : MonoBehaviour
 
 		foreach (DoorCreationStruct itStruct in structList)
 		{
-			DoorSequence seq = new DoorSequence();
-			seq = itStruct.mySequence;
+			DoorSequence seq = itStruct.mySequence;
 
 			if (itStruct.myDirection == DIRECTION.NORTH)
 			{
