@@ -332,9 +332,9 @@ public class GameManager : Singleton<GameManager> {
 	mB_Sounds = false;
 
 	string stringPlayerPref = string.Empty;
-	string stringScore = string.Empty;
-	string stringCoins = string.Empty;
-	string stringNotifications = string.Empty;
+	string stringMoney = string.Empty;
+	string stringValue = string.Empty;
+	string stringRate = string.Empty;
 		
 	if(Playerinfo.ContainsKey("HighScore"))
 	{
@@ -347,8 +347,8 @@ public class GameManager : Singleton<GameManager> {
 
 	if(Playerinfo.ContainsKey("Coins"))
 	{
-		stringScore = Playerinfo["Coins"].ToString();
-		if(!int.TryParse(stringScore,out mI_Money))
+		stringMoney = Playerinfo["Coins"].ToString();
+		if(!int.TryParse(stringMoney,out mI_Money))
 		{
 			Debug.LogError("Money has an incorrect format");
 		}
@@ -357,8 +357,8 @@ public class GameManager : Singleton<GameManager> {
 	
 	if(Playerinfo.ContainsKey("NextGift"))
 	{
-		stringCoins = Playerinfo["NextGift"].ToString();
-		if(!DateTime.TryParse(stringCoins,out NextGiftDate))
+		stringValue = Playerinfo["NextGift"].ToString();
+		if(!DateTime.TryParse(stringValue,out NextGiftDate))
 		{
 			Debug.LogError("Next Date has an incorrect format");
 		}
@@ -367,15 +367,15 @@ public class GameManager : Singleton<GameManager> {
 
 	if(Playerinfo.ContainsKey("PlayerAnim"))
 	{
-		stringCoins = Playerinfo["PlayerAnim"].ToString();
-		Debug.Log("Spritename " + stringCoins);
+		stringValue = Playerinfo["PlayerAnim"].ToString();
+		Debug.Log("Spritename " + stringValue);
 		Sprite[] currSprites = WindowManager.GetInstance().AllCharactersWindow.mA_AllCharactersSprites;
 		foreach(Sprite sp in currSprites)
 		{
 			Debug.Log(sp.name);
-			if(sp.name == stringCoins)
+			if(sp.name == stringValue)
 			{
-				Debug.Log("found fucking sprite " + stringCoins);
+				Debug.Log("found fucking sprite " + stringValue);
 				IngameManager.GetInstance().mC_CurrentSprite = sp;
 
 				Debug.Log("Renderer name " + IngameManager.GetInstance().playerController.myRenderer.gameObject.name);
@@ -389,8 +389,8 @@ public class GameManager : Singleton<GameManager> {
 
 	if(Playerinfo.ContainsKey("Tutorial"))
 	{
-		stringCoins = Playerinfo["Tutorial"].ToString().ToLower();
-		if(stringCoins == "false")
+		stringValue = Playerinfo["Tutorial"].ToString().ToLower();
+		if(stringValue == "false")
 		{
 			ShowTutorial = false;
 		}
@@ -402,8 +402,8 @@ public class GameManager : Singleton<GameManager> {
 
 	if(Playerinfo.ContainsKey("ShowAds"))
 	{
-		stringCoins = Playerinfo["ShowAds"].ToString().ToLower();
-		if(stringCoins == "false")
+		stringValue = Playerinfo["ShowAds"].ToString().ToLower();
+		if(stringValue == "false")
 		{
 			SHOW_ADS = false;
 		}
@@ -415,32 +415,32 @@ public class GameManager : Singleton<GameManager> {
 
 	if(Playerinfo.ContainsKey("FirstVideo"))
 	{
-		stringCoins = Playerinfo["FirstVideo"].ToString();
-		FIRST_VIDEO = short.Parse(stringCoins);
+		stringValue = Playerinfo["FirstVideo"].ToString();
+		FIRST_VIDEO = short.Parse(stringValue);
 	}
 
 	if(Playerinfo.ContainsKey("VideoIt"))
 	{
-		stringCoins = Playerinfo["VideoIt"].ToString();
-		VIDEO_IT = short.Parse(stringCoins);
+		stringValue = Playerinfo["VideoIt"].ToString();
+		VIDEO_IT = short.Parse(stringValue);
 	}
 
 	if(Playerinfo.ContainsKey("Shield"))
 	{
-		stringCoins = Playerinfo["Shield"].ToString();
-		mI_ShieldPowerUps = int.Parse(stringCoins);
+		stringValue = Playerinfo["Shield"].ToString();
+		mI_ShieldPowerUps = int.Parse(stringValue);
 	}
 
 	if(Playerinfo.ContainsKey("Freeze"))
 	{
-		stringCoins = Playerinfo["Freeze"].ToString();
-		mI_FreezePowerUps = int.Parse(stringCoins);
+		stringValue = Playerinfo["Freeze"].ToString();
+		mI_FreezePowerUps = int.Parse(stringValue);
 	}
 	
 	if(Playerinfo.ContainsKey("Sand"))
 	{
-		stringCoins = Playerinfo["Sand"].ToString();
-		mI_SandClockPowerUps = int.Parse(stringCoins);
+		stringValue = Playerinfo["Sand"].ToString();
+		mI_SandClockPowerUps = int.Parse(stringValue);
 	}
 
 	mB_Music = true;
@@ -478,8 +478,8 @@ public class GameManager : Singleton<GameManager> {
 	mB_Rated = false;
 	if(Playerinfo.ContainsKey("Rate"))
 	{
-		stringNotifications = Playerinfo["Rate"].ToString();
-		if(stringNotifications == "True")
+		stringRate = Playerinfo["Rate"].ToString();
+		if(stringRate == "True")
 		{
 			mB_Rated = true;
 		}
