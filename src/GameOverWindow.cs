@@ -443,10 +443,10 @@ public class GameOverWindow : WindowBase
     private void ShowTombolaPrize()
     {
         // Range's upper bound is exclusive, so the prize is a multiple of 5 from 100 to 250.
-        int price = UnityEngine.Random.Range(20, 51) * 5;
-        Debug.Log("Money prize = " + price);
+        int prize = UnityEngine.Random.Range(20, 51) * 5;
+        Debug.Log("Money prize = " + prize);
 
-        UpdateMoney(price);
+        UpdateMoney(prize);
 
         Singleton<GameManager>.GetInstance().SetNotification("You can win more money now!");
     }

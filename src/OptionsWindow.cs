@@ -25,18 +25,18 @@ public class OptionsWindow : WindowBase
 
         // Viewport x of -0.15 lies off the left edge, so the back button slides in to x 0.15; a y
         // of 1.5 puts the panel above the screen.
-        Vector3 pos = UICamera.mainCamera.ViewportToWorldPoint(new Vector3(-.15f, .85f, 0));
-        Vector3 pos2 = UICamera.mainCamera.ViewportToWorldPoint(new Vector3(.15f, .85f, 0));
+        Vector3 hiddenPos = UICamera.mainCamera.ViewportToWorldPoint(new Vector3(-.15f, .85f, 0));
+        Vector3 shownPos = UICamera.mainCamera.ViewportToWorldPoint(new Vector3(.15f, .85f, 0));
 
         // The object is moved to each world point and its localPosition is read back, converting
         // world points into the tween's local space.
-        BackButtonTween.transform.position = pos2;
+        BackButtonTween.transform.position = shownPos;
         BackButtonTween.to = BackButtonTween.transform.localPosition;
-        BackButtonTween.transform.position = pos;
+        BackButtonTween.transform.position = hiddenPos;
         BackButtonTween.from = BackButtonTween.transform.localPosition;
 
-        pos = UICamera.mainCamera.ViewportToWorldPoint(new Vector3(.5f, 1.5f, 0));
-        AllButtonsTween.transform.position = pos;
+        hiddenPos = UICamera.mainCamera.ViewportToWorldPoint(new Vector3(.5f, 1.5f, 0));
+        AllButtonsTween.transform.position = hiddenPos;
         AllButtonsTween.from = AllButtonsTween.transform.localPosition;
     }
 

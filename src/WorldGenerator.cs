@@ -81,11 +81,11 @@ public class WorldGenerator : MonoBehaviour
 			}
 			else if (it == 1)
 			{
-				Vector3 mV_3 = new Vector3(1.05f, 0.5f, 0f);
-				mV_position = Camera.main.ViewportToWorldPoint(mV_3);
+				Vector3 mV_viewport = new Vector3(1.05f, 0.5f, 0f);
+				mV_position = Camera.main.ViewportToWorldPoint(mV_viewport);
 
-				mV_3.x = mV_3.x + 0.05f;
-				Hidder_Right.transform.position = Camera.main.ViewportToWorldPoint(mV_3);
+				mV_viewport.x = mV_viewport.x + 0.05f;
+				Hidder_Right.transform.position = Camera.main.ViewportToWorldPoint(mV_viewport);
 			}
 			else if (it == 2)
 			{
@@ -101,11 +101,11 @@ public class WorldGenerator : MonoBehaviour
 			}
 			else if (it == 3)
 			{
-				Vector3 mV_3 = new Vector3(-0.05f, 0.5f, 0f);
-				mV_position = Camera.main.ViewportToWorldPoint(mV_3);
+				Vector3 mV_viewport = new Vector3(-0.05f, 0.5f, 0f);
+				mV_position = Camera.main.ViewportToWorldPoint(mV_viewport);
 
-				mV_3.x = mV_3.x - 0.05f;
-				Hidder_Left.transform.position = Camera.main.ViewportToWorldPoint(mV_3);
+				mV_viewport.x = mV_viewport.x - 0.05f;
+				Hidder_Left.transform.position = Camera.main.ViewportToWorldPoint(mV_viewport);
 			}
 			mC_wallCollider.transform.position = mV_position;
 			it++;
