@@ -32,10 +32,9 @@ public class EntityManager : Singleton<EntityManager>
     {
         public float delay;
         /// <summary>
-        /// Holds Time.time at dispatch, not an elapsed span; the remaining wait is delay minus
-        /// (Time.time minus this value).
+        /// Time.time at dispatch; the remaining wait is delay minus (Time.time minus this value).
         /// </summary>
-        public float timeSinceInvoked;
+        public float timeInvoked;
 
         public GameEntity sender;
         public int receivers;
@@ -184,7 +183,7 @@ public class EntityManager : Singleton<EntityManager>
         MSG_INFO newMSG;
         newMSG = new MSG_INFO();
         newMSG.delay = delay;
-        newMSG.timeSinceInvoked = Time.time;
+        newMSG.timeInvoked = Time.time;
         newMSG.receivers = receivers;
         newMSG.sender = sender;
         newMSG.msg = message;
@@ -255,7 +254,7 @@ public class EntityManager : Singleton<EntityManager>
             waitTimeLeft = 10000000;
             for (int i = count; i < mL_MSG_QUEUE.Count; i++)
             {
-                float tempDecresed = (mL_MSG_QUEUE[i].delay - (Time.time - mL_MSG_QUEUE[i].timeSinceInvoked));
+                float tempDecresed = (mL_MSG_QUEUE[i].delay - (Time.time - mL_MSG_QUEUE[i].timeInvoked));
                 if (tempDecresed < waitTimeLeft)
                 {
                     waitTimeLeft = tempDecresed;
