@@ -46,7 +46,7 @@ public class AdManagementSystem : Singleton<AdManagementSystem> {
 	public bool VideoAvailable()
 	{
 		// True when at least one created provider reports a ready video.
-		return (RandomProviderWithVideo() != null);
+		return (FirstProviderWithVideo() != null);
 	}
 
 	/// <summary>
@@ -69,17 +69,16 @@ public class AdManagementSystem : Singleton<AdManagementSystem> {
 	/// </summary>
 	public bool InterstitialAvailable()
 	{
-		return (RandomProviderWithInterstitial() != null);
+		return (FirstProviderWithInterstitial() != null);
 	}
 
 	/// <summary>
 	/// First selects the first created provider that has a video available, then it displays a video
 	/// </summary>
-	public void PlayVideoFromRandomProvider()
+	public void PlayVideoFromFirstProvider()
 	{
-		// Picks the first provider in dictionary key order that has a video; nothing here is
-		// random.
-		videoProvider = RandomProviderWithVideo();
+		// Picks the first provider in dictionary key order that has a video.
+		videoProvider = FirstProviderWithVideo();
 
 		if(videoProvider != null)
 			videoProvidersDict[(VideoProvider)videoProvider].PlayVideo();
@@ -88,9 +87,9 @@ public class AdManagementSystem : Singleton<AdManagementSystem> {
 	/// <summary>
 	/// First selects the first created provider that has an interstitial available, then it displays an interstitial.
 	/// </summary>
-	public void PlayInterstitialFromRandomProvider()
+	public void PlayInterstitialFromFirstProvider()
 	{
-		interstitialProvider = RandomProviderWithInterstitial();
+		interstitialProvider = FirstProviderWithInterstitial();
 		
 		if(interstitialProvider != null)
 			interstitialProvidersDict[(InterstitialProvider)interstitialProvider].ShowInterstitial();
@@ -184,7 +183,7 @@ public class AdManagementSystem : Singleton<AdManagementSystem> {
 			InterstitialRewardCallback();
 	}
 
-	private VideoProvider? RandomProviderWithVideo()
+	private VideoProvider? FirstProviderWithVideo()
 	{
 		// Keys are copied to an array in dictionary enumeration order, which fixes the order in
 		// which providers are tried.
@@ -200,7 +199,7 @@ public class AdManagementSystem : Singleton<AdManagementSystem> {
 		return null;
 	}
 
-	private InterstitialProvider? RandomProviderWithInterstitial()
+	private InterstitialProvider? FirstProviderWithInterstitial()
 	{
 		InterstitialProvider[] keys = new InterstitialProvider[interstitialProvidersDict.Count];		
 		interstitialProvidersDict.Keys.CopyTo(keys,0);

@@ -740,10 +740,10 @@ public class GameManager : Singleton<GameManager> {
 		chartIt++;
 		if (chartIt % Singleton<Ad_Constants>.GetInstance().ShowVideoEachXGames == 0) {
 			AdProvidersEditor.SetRewardForVideo();
-			AdManagementSystem.GetInstance().PlayVideoFromRandomProvider();
+			AdManagementSystem.GetInstance().PlayVideoFromFirstProvider();
 		} else if (chartIt % Singleton<Ad_Constants>.GetInstance().ShowInterstitialEachYGames == 0) {
 			FlurryLog("Showing Intersitial");
-			AdManagementSystem.GetInstance().PlayInterstitialFromRandomProvider();
+			AdManagementSystem.GetInstance().PlayInterstitialFromFirstProvider();
 		}
 		if (chartIt >= 60) {
 			chartIt = 0;

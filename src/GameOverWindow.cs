@@ -406,7 +406,7 @@ public class GameOverWindow : WindowBase
             // The reward runs later through RewardVideo once the video ad reports completion; the
             // collider is disabled first so the button cannot be pressed twice.
             Singleton<GameManager>.GetInstance().SetDelegate(new EventDelegate(this, "RewardVideo"));
-            Singleton<AdManagementSystem>.GetInstance().PlayVideoFromRandomProvider();
+            Singleton<AdManagementSystem>.GetInstance().PlayVideoFromFirstProvider();
             GiftLeTween.OnExit();
         }
         else
@@ -423,7 +423,7 @@ public class GameOverWindow : WindowBase
             GiftLeTween.OnExit();
 
         AdProvidersEditor.SetRewardForVideo(rewardType);
-        Singleton<AdManagementSystem>.GetInstance().PlayVideoFromRandomProvider();
+        Singleton<AdManagementSystem>.GetInstance().PlayVideoFromFirstProvider();
     }
 
     public void RewardVideo(int ordinary, int first)
