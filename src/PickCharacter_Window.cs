@@ -46,7 +46,7 @@ public class PickCharacter_Window : WindowBase
         {
             // Entries sit 150 units apart on x, so entry 3 is at x = 450 and is centred when the
             // parent is at x = -450.
-            Vector3 pos = new Vector3(150 * i, 30, 0);
+            Vector3 pos = new Vector3(ScrollCharactersINPUT.CHAR_SPACING * i, 30, 0);
 
             // With a single sprite only the minimum is set, because the else-if never runs for
             // index 0.

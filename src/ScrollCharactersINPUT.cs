@@ -10,7 +10,7 @@ public class ScrollCharactersINPUT : MonoBehaviour
     public Vector3 MaximumCharPostion;
 
     // Strip entries sit this far apart on x.
-    const float CHAR_SPACING = 150f;
+    public const float CHAR_SPACING = 150f;
 
     bool hasLast;
     Vector3 lastPosition;
