@@ -88,8 +88,7 @@ public class FSM
             lastState = actualState;
 
             // change the actual state with the new state
-            State st = dicStates[istate];
-            actualState = st;
+            actualState = dicStates[istate];
 
             // then enter the new state
             actualState.Enter();
